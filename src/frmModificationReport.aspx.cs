@@ -507,7 +507,7 @@ public partial class IPO_frmModificationReport : FT.BasePage
                 {
                     lnkModify.Enabled = false;
                 }
-                else if (drv["ClientStatus"].ToString().Trim() == "Inactive")
+                else if (drv["ClientStatus"].ToString().Trim() == ((int)ClientStatus.Inactive).ToString())
                 {
                     lnkModify.Enabled = false;
                 }
