@@ -7,6 +7,8 @@ ROOT=$PWD RUN=$PWD/run PORT=${PORT:-8088} FCGI_PORT=${FCGI_PORT:-9088}
 mkdir -p "$RUN"
 dotnet build lib/FTWebControl/FTWebControl.csproj -v q -nologo > "$RUN/build.log"
 dotnet build lib/FT/FT.csproj -v q -nologo >> "$RUN/build.log"
+cp node_modules/jquery/dist/node-jquery.js JS/jquery-1.5.1.js
+cp stubs/jquery.simplemodal.js JS/jquery.simplemodal.js
 
 service postgresql start > /dev/null
 if ! su postgres -c "psql -tAc \"SELECT 1 FROM pg_database WHERE datname = 'ipoweb'\"" | grep -q 1; then

@@ -1,0 +1,1 @@
+// IPO constants: none of them is used by the Modification & Cancellation Report.
