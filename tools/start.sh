@@ -12,7 +12,7 @@ cp stubs/jquery.simplemodal.js JS/jquery.simplemodal.js
 
 service postgresql start > /dev/null
 if ! su postgres -c "psql -tAc \"SELECT 1 FROM pg_database WHERE datname = 'ipoweb'\"" | grep -q 1; then
-  su postgres -c "psql -qc \"DROP ROLE IF EXISTS ipoweb; CREATE ROLE ipoweb LOGIN PASSWORD 'ipoweb'\""
+  su postgres -c "psql -qc \"SET client_min_messages TO warning; DROP ROLE IF EXISTS ipoweb; CREATE ROLE ipoweb LOGIN PASSWORD 'ipoweb'\""
   su postgres -c "createdb -O ipoweb ipoweb"
   PGPASSWORD=ipoweb psql -h 127.0.0.1 -U ipoweb -d ipoweb -v ON_ERROR_STOP=1 -q -f db/schema.sql -f db/sample.sql
 fi

@@ -27,7 +27,7 @@ public class BrowserTests(Chromium chromium) : IClassFixture<Chromium>
 {
     IWebDriver D => chromium.Driver;
     IWebElement E(string id) => D.FindElement(By.Id(id));
-    object Js(string script, params object[] args) => ((IJavaScriptExecutor)D).ExecuteScript(script, args);
+    object? Js(string script, params object[] args) => ((IJavaScriptExecutor)D).ExecuteScript(script, args);
     void Until(Func<bool> condition) => new WebDriverWait(D, TimeSpan.FromSeconds(60)).Until(_ => condition());
 
     /// <summary>Signs in as a new admin and, given a code, submits the report of that code.</summary>
