@@ -985,6 +985,10 @@ public partial class IPO_frmModificationReport : FT.BasePage
             grdModificationReport.AllowPaging = true;
             Response.End();
         }
+        catch (System.Threading.ThreadAbortException)
+        {
+            throw;
+        }
         catch (Exception ex)
         {
             ErrorLog.WriteLog("frmIPOTransactionBook.aspx", "imgExcel_Click", GenericConfigManager.EXCEPTION_STACKTRACE_STATUS, ex);

@@ -39,8 +39,9 @@ public class BrowserTests(Chromium chromium) : IClassFixture<Chromium>
         Until(() => D.Url.EndsWith(Site.ReportPath));
         if (ipo == null) return;
         E("ddlIPOCode").FindElement(By.CssSelector($"option[value='{ipo}']")).Click();
+        Js("window.notPosted = true;");
         E("btnSubmit").Click();
-        Until(() => D.PageSource.Contains($">{ipo}</td>"));
+        Until(() => Js("return window.notPosted;") == null && D.PageSource.Contains($">{ipo}</td>"));
     }
 
     [Fact]
