@@ -385,14 +385,17 @@ public partial class IPO_frmModificationReport : BasePage
 
             string sFirstPart = String.Concat
                 (nBidStatus, ", ", nBrokerCode, ", ", nApplicationNo, ", ", sIPOCode, ", ", nRevisionNo, ", ", nOfferType, ", ", nWalkinFlag, ", ", nExchange, ", ",
-                GenericConfigManager.UserName, ", ", GenericConfigManager.Password, ", ", GenericConfigManager.SessionId, ", ", GenericConfigManager.OdinUrl, ", ", nReportType, ", ",
+                GenericConfigManager.UserName, ", ", string.Empty, ", ", string.Empty, ", ", GenericConfigManager.OdinUrl, ", ", nReportType, ", ",
                 nClientLength);
             string sSecondPart = String.Concat
                 (nGroupId, ", ", nClientID, ", ", nDMATUniqNo, ", ", sDPId, ", ", nIncBankAccNo, ", ",nTerminalId, ", ", nBranchUser
                 );
             string sPopupArgs = String.Concat(sFirstPart, ", ", sFlag, ", ", sSecondPart);
             string sConfirmedScript1 = String.Concat("<script>fnOpenPopup('", HttpUtility.JavaScriptStringEncode(sPopupArgs), "');</Script>");
-            ScriptManager.RegisterStartupScript(Page, this.GetType(), "alert", sConfirmedScript1, false);
+            if (bEdit)
+            {
+                ScriptManager.RegisterStartupScript(Page, this.GetType(), "alert", sConfirmedScript1, false);
+            }
         }
     }
     #endregion

@@ -517,10 +517,11 @@ public partial class IPO_frmModificationReport : FT.BasePage
                 string sAddSubtract;
                 DateTime dLastBidTime;
                 // The end date from the row is the base for both the admin day check and the
-                // non-admin cut-off time.
-                DateTime dIPOEnddate = Convert.ToDateTime(Convert.ToString(drv["EndDate"]));
+                // non-admin cut-off time. A row without one is not closed by any end date check.
+                DateTime dIPOEnddate = DateTime.MaxValue;
                 if (Convert.ToString(drv["EndDate"]) != "")
                 {
+                    dIPOEnddate = Convert.ToDateTime(Convert.ToString(drv["EndDate"]));
                     if (GenericConfigManager.IsAdminUser)
                     {
                         //If IPO End Date is prior to Current Date, Modify Link should not be enabled.
@@ -534,10 +535,10 @@ public partial class IPO_frmModificationReport : FT.BasePage
                                 lnkModify.Enabled = false;
                             }
                             else if ((e.Row.Cells[iColIndex_BidStatus].Text.ToString().Trim() == "PI Modification Request")
-                                || (e.Row.Cells[iColIndex_BidStatus].Text.ToString().Trim() == "PI Modification Request"))
+                                || (e.Row.Cells[iColIndex_BidStatus].Text.ToString().Trim() == "Post Issues Rejection"))
                             {
-                                // A post-issue modification request stays modifiable only while it
-                                // is not exported and is within the configured number of days
+                                // A post-issue modification request or rejection stays modifiable only
+                                // while it is not exported and is within the configured number of days
                                 // after the end date. For example, with 2 days and an end date of
                                 // the 10th, it can be modified until the 12th.
                                 if (e.Row.Cells[iColIndex_ExportFlag].Text.ToString().Trim() == "Y"
