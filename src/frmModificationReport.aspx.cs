@@ -42,7 +42,7 @@ public partial class IPO_frmModificationReport : FT.BasePage
     private const int iColIndex_IPOEndDate = 27;
     private const int iColIndex_TimeConfigure = 28;
     private const int iColIndex_TimeFlag = 29;
-    private const int iColIndex_nBidModifyFlag = 30;
+    private const int iColIndex_BidModifyFlag = 30;
     #endregion
     #region Page Events
     protected void Page_Load(object sender, EventArgs e)
@@ -298,7 +298,7 @@ public partial class IPO_frmModificationReport : FT.BasePage
                 e.Row.Cells[iColIndex_IPOEndDate].Style.Add("display", "none");
                 e.Row.Cells[iColIndex_TimeConfigure].Style.Add("display", "none");
                 e.Row.Cells[iColIndex_TimeFlag].Style.Add("display", "none");
-                e.Row.Cells[iColIndex_nBidModifyFlag].Style.Add("display", "none");
+                e.Row.Cells[iColIndex_BidModifyFlag].Style.Add("display", "none");
 
 
                 // Non-admin users do not see client, group, broker, entry and depository details.
@@ -343,7 +343,7 @@ public partial class IPO_frmModificationReport : FT.BasePage
                 {
                     e.Row.Cells[iColIndex_Exchange].Text = "NSE";
                 }
-                else if (e.Row.Cells[iColIndex_Exchange].Text.ToString().Trim() == ((int)Exchange.BOTH).ToString())
+                else if (e.Row.Cells[iColIndex_Exchange].Text.ToString().Trim() == ((int)Exchange.BSE).ToString())
                 {
                     e.Row.Cells[iColIndex_Exchange].Text = "BSE";
                 }
@@ -569,11 +569,11 @@ public partial class IPO_frmModificationReport : FT.BasePage
                                 n = 1;
                             }
 
-                            int dHour = (dLastBidTime.Hour) * n;
-                            int dMinute = (dLastBidTime.Minute) * n;
+                            int iHour = (dLastBidTime.Hour) * n;
+                            int iMinute = (dLastBidTime.Minute) * n;
 
-                            dIPOEnddate = dIPOEnddate.AddHours(dHour);
-                            dIPOEnddate = dIPOEnddate.AddMinutes(dMinute);
+                            dIPOEnddate = dIPOEnddate.AddHours(iHour);
+                            dIPOEnddate = dIPOEnddate.AddMinutes(iMinute);
                         }
                         // The comparison uses the full time here, not just the date, so the link
                         // closes at the exact computed moment.
@@ -599,7 +599,7 @@ public partial class IPO_frmModificationReport : FT.BasePage
                     {
                         // An OFS bid whose modify flag is 1 has already used its modification, so
                         // it cannot be changed again.
-                        if (e.Row.Cells[iColIndex_nBidModifyFlag].Text == "1" && lnkModify.Enabled)
+                        if (e.Row.Cells[iColIndex_BidModifyFlag].Text == "1" && lnkModify.Enabled)
                         {
                             lnkModify.Enabled = false;
                         }
@@ -660,7 +660,7 @@ public partial class IPO_frmModificationReport : FT.BasePage
             string applNo = key["nApplicationNo"].ToString();
             string bidStatus = key["sBidStatus"].ToString();
             string revisionNo = key["nRevisionNo"].ToString();
-            string bidnOfferType = key["nOfferType"].ToString();
+            string offerType = key["nOfferType"].ToString();
 
             if (e.CommandName == "View")
             {
@@ -668,14 +668,14 @@ public partial class IPO_frmModificationReport : FT.BasePage
                 // ThreadAbortException reaches the catch block. BidMode 3 opens the bid for
                 // viewing.
                 Response.Redirect("frmBidTransactionNew.aspx?IPOCode=" + ipoCode
-                    + "&ApplicationNo=" + applNo + "&BidMode=3&Revision=" + revisionNo + "&BidStatus=" + bidStatus + "&OfferType=" + bidnOfferType, false);
+                    + "&ApplicationNo=" + applNo + "&BidMode=3&Revision=" + revisionNo + "&BidStatus=" + bidStatus + "&OfferType=" + offerType, false);
             }
 
             if ((e.CommandName == "Modify"))
             {
                 // BidMode 2 opens the same bid page in modify mode.
                 Response.Redirect("frmBidTransactionNew.aspx?IPOCode=" + ipoCode
-                    + "&ApplicationNo=" + applNo + "&BidMode=2&Revision=" + revisionNo + "&BidStatus=" + bidStatus + "&OfferType=" + bidnOfferType, false);
+                    + "&ApplicationNo=" + applNo + "&BidMode=2&Revision=" + revisionNo + "&BidStatus=" + bidStatus + "&OfferType=" + offerType, false);
             }           
         }
         catch (Exception ex)

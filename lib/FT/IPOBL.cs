@@ -17,7 +17,7 @@ namespace FT.IPOBL
     public enum Exchange
     {
         NSE = 1,
-        BOTH = 2,
+        BSE = 2,
         MCX = 3
     }
 
