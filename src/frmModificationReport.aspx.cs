@@ -54,7 +54,7 @@ public partial class IPO_frmModificationReport : FT.BasePage
                 BindOffers();
                 // BindOffers runs first so that the OFS item, when allowed, is already in the list
                 // before its selected value is read.
-                BindIPOCodes(Convert.ToInt32(ddlOfferType.SelectedValue.ToString()));
+                BindIPOCodes(Convert.ToInt32(ddlOfferType.SelectedValue));
                 BindExchange();
                 BindStatus();
 
@@ -154,7 +154,7 @@ public partial class IPO_frmModificationReport : FT.BasePage
     {
         try
         {
-            int iOfferType = Convert.ToInt32(ddlOfferType.SelectedValue.ToString());
+            int iOfferType = Convert.ToInt32(ddlOfferType.SelectedValue);
 
             // The manual option is not available for OFS offers.
             if (iOfferType == ((int)ListingType.OFS))
@@ -339,19 +339,19 @@ public partial class IPO_frmModificationReport : FT.BasePage
                 LinkButton lnkModify = (LinkButton)e.Row.Cells[iColIndex_Modify].FindControl("lnkModify");
 
                 // The exchange id is replaced by its display name, and 0 is shown as blank.
-                if (e.Row.Cells[iColIndex_Exchange].Text.ToString().Trim() == ((int)Exchange.NSE).ToString())
+                if (e.Row.Cells[iColIndex_Exchange].Text.Trim() == ((int)Exchange.NSE).ToString())
                 {
                     e.Row.Cells[iColIndex_Exchange].Text = "NSE";
                 }
-                else if (e.Row.Cells[iColIndex_Exchange].Text.ToString().Trim() == ((int)Exchange.BSE).ToString())
+                else if (e.Row.Cells[iColIndex_Exchange].Text.Trim() == ((int)Exchange.BSE).ToString())
                 {
                     e.Row.Cells[iColIndex_Exchange].Text = "BSE";
                 }
-                else if (e.Row.Cells[iColIndex_Exchange].Text.ToString().Trim() == ((int)Exchange.MCX).ToString())
+                else if (e.Row.Cells[iColIndex_Exchange].Text.Trim() == ((int)Exchange.MCX).ToString())
                 {
                     e.Row.Cells[iColIndex_Exchange].Text = "MSE";
                 }
-                else if (e.Row.Cells[iColIndex_Exchange].Text.ToString().Trim() == "0")
+                else if (e.Row.Cells[iColIndex_Exchange].Text.Trim() == "0")
                 {
                     e.Row.Cells[iColIndex_Exchange].Text = "";
                 }
@@ -379,32 +379,32 @@ public partial class IPO_frmModificationReport : FT.BasePage
 
                 // The payment mode, client status and bid status codes are replaced by their
                 // display text. Any code without a match is left as it is.
-                if (e.Row.Cells[iColIndex_PaymentMode].Text.ToString().Trim() == ((int)PaymentMode.Gateway).ToString())
+                if (e.Row.Cells[iColIndex_PaymentMode].Text.Trim() == ((int)PaymentMode.Gateway).ToString())
                 {
                     e.Row.Cells[iColIndex_PaymentMode].Text = "Payment Gateway";
                 }
 
-                if (e.Row.Cells[iColIndex_PaymentMode].Text.ToString().Trim() == ((int)PaymentMode.Cheque).ToString())
+                if (e.Row.Cells[iColIndex_PaymentMode].Text.Trim() == ((int)PaymentMode.Cheque).ToString())
                 {
                     e.Row.Cells[iColIndex_PaymentMode].Text = "Cheque";
                 }                
 
-                if (e.Row.Cells[iColIndex_PaymentMode].Text.ToString().Trim() == ((int)PaymentMode.ASBA).ToString())
+                if (e.Row.Cells[iColIndex_PaymentMode].Text.Trim() == ((int)PaymentMode.ASBA).ToString())
                 {
                     e.Row.Cells[iColIndex_PaymentMode].Text = "ASBA";
                 }
 
-                if (e.Row.Cells[iColIndex_ClientStatus].Text.ToString().Trim() == ((int)ClientStatus.Active).ToString())
+                if (e.Row.Cells[iColIndex_ClientStatus].Text.Trim() == ((int)ClientStatus.Active).ToString())
                 {
                     e.Row.Cells[iColIndex_ClientStatus].Text = "Active";
                 }
 
-                if (e.Row.Cells[iColIndex_ClientStatus].Text.ToString().Trim() == ((int)ClientStatus.Inactive).ToString())
+                if (e.Row.Cells[iColIndex_ClientStatus].Text.Trim() == ((int)ClientStatus.Inactive).ToString())
                 {
                     e.Row.Cells[iColIndex_ClientStatus].Text = "Inactive";
                 }
 
-                if (e.Row.Cells[iColIndex_ClientStatus].Text.ToString().Trim() == ((int)ClientStatus.Suspended).ToString())
+                if (e.Row.Cells[iColIndex_ClientStatus].Text.Trim() == ((int)ClientStatus.Suspended).ToString())
                 {
                     e.Row.Cells[iColIndex_ClientStatus].Text = "Suspended";
                 }
@@ -414,66 +414,66 @@ public partial class IPO_frmModificationReport : FT.BasePage
                 // This has to be decided from the raw status code, before the code is replaced by
                 // its display text below. The flag is used later to blank the revision number of
                 // cancelled bids.
-                if (e.Row.Cells[iColIndex_BidStatus].Text.ToString().Trim() == "C"
-                    || e.Row.Cells[iColIndex_BidStatus].Text.ToString().Trim() == "UC"
-                    || e.Row.Cells[iColIndex_BidStatus].Text.ToString().Trim() == "AC"
-                    || e.Row.Cells[iColIndex_BidStatus].Text.ToString().Trim() == "EC"
-                    || e.Row.Cells[iColIndex_BidStatus].Text.ToString().Trim() == "CR")
+                if (e.Row.Cells[iColIndex_BidStatus].Text.Trim() == "C"
+                    || e.Row.Cells[iColIndex_BidStatus].Text.Trim() == "UC"
+                    || e.Row.Cells[iColIndex_BidStatus].Text.Trim() == "AC"
+                    || e.Row.Cells[iColIndex_BidStatus].Text.Trim() == "EC"
+                    || e.Row.Cells[iColIndex_BidStatus].Text.Trim() == "CR")
                 {
                     bIsCancelled = true;
                 }
 
-                if (e.Row.Cells[iColIndex_BidStatus].Text.ToString().Trim() == "M")
+                if (e.Row.Cells[iColIndex_BidStatus].Text.Trim() == "M")
                 {
                     e.Row.Cells[iColIndex_BidStatus].Text = "Modified";
                 }
 
-                if (e.Row.Cells[iColIndex_BidStatus].Text.ToString().Trim() == "C")
+                if (e.Row.Cells[iColIndex_BidStatus].Text.Trim() == "C")
                 {
                     e.Row.Cells[iColIndex_BidStatus].Text = "Cancelled";
                     lnkModify.Enabled = false;
                 }
 
-                if (e.Row.Cells[iColIndex_BidStatus].Text.ToString().Trim() == "RR")
+                if (e.Row.Cells[iColIndex_BidStatus].Text.Trim() == "RR")
                 {
                     e.Row.Cells[iColIndex_BidStatus].Text = "Revision Request";
                 }
 
-                if (e.Row.Cells[iColIndex_BidStatus].Text.ToString().Trim() == "CR")
+                if (e.Row.Cells[iColIndex_BidStatus].Text.Trim() == "CR")
                 {
                     e.Row.Cells[iColIndex_BidStatus].Text = "Cancellation Request";
                     lnkModify.Enabled = false;
                 }
 
-                if (e.Row.Cells[iColIndex_BidStatus].Text.ToString().Trim() == "UC")
+                if (e.Row.Cells[iColIndex_BidStatus].Text.Trim() == "UC")
                 {
                     e.Row.Cells[iColIndex_BidStatus].Text = "User Cancelled";
                     lnkModify.Enabled = false;
                 }
 
-                if (e.Row.Cells[iColIndex_BidStatus].Text.ToString().Trim() == "AC")
+                if (e.Row.Cells[iColIndex_BidStatus].Text.Trim() == "AC")
                 {
                     e.Row.Cells[iColIndex_BidStatus].Text = "Admin Cancelled" + " - " + e.Row.Cells[iColIndex_BidEnteredBy].Text;
                     lnkModify.Enabled = false;
                 }
 
-                if (e.Row.Cells[iColIndex_BidStatus].Text.ToString().Trim() == "EC")
+                if (e.Row.Cells[iColIndex_BidStatus].Text.Trim() == "EC")
                 {
                     e.Row.Cells[iColIndex_BidStatus].Text = "Exchange Cancelled";
                     lnkModify.Enabled = false;
                 }
 
-                if (e.Row.Cells[iColIndex_BidStatus].Text.ToString().Trim() == "PIR")
+                if (e.Row.Cells[iColIndex_BidStatus].Text.Trim() == "PIR")
                 {
                     e.Row.Cells[iColIndex_BidStatus].Text = "Post Issues Rejection";
                 }
 
-                if (e.Row.Cells[iColIndex_BidStatus].Text.ToString().Trim() == "PIM")
+                if (e.Row.Cells[iColIndex_BidStatus].Text.Trim() == "PIM")
                 {
                     e.Row.Cells[iColIndex_BidStatus].Text = "PI Modified";
                 }
 
-                if (e.Row.Cells[iColIndex_BidStatus].Text.ToString().Trim() == "PIMR")
+                if (e.Row.Cells[iColIndex_BidStatus].Text.Trim() == "PIMR")
                 {
                     e.Row.Cells[iColIndex_BidStatus].Text = "PI Modification Request";
                 }
@@ -486,7 +486,7 @@ public partial class IPO_frmModificationReport : FT.BasePage
                     // A bid that has been exported cannot be modified once its revision number
                     // reaches the configured limit. For example, with a limit of 3, a bid at
                     // revision 3 loses its Modify link.
-                    if (e.Row.Cells[iColIndex_ExportFlag].Text.ToString().Trim() == "Y" && Convert.ToInt32(e.Row.Cells[iColIndex_RevisionNo].Text.ToString().Trim())
+                    if (e.Row.Cells[iColIndex_ExportFlag].Text.Trim() == "Y" && Convert.ToInt32(e.Row.Cells[iColIndex_RevisionNo].Text.Trim())
                     >= IPOConfigManager.IPO_NO_OF_REVISIONS_ALLOWED)
                     {
                         lnkModify.Enabled = false;
@@ -495,8 +495,8 @@ public partial class IPO_frmModificationReport : FT.BasePage
 
                 // When the setting is not "ON", a bid that has been exported but not yet imported
                 // back cannot be modified.
-                if (IPOConfigManager.IPO_ALLOW_MODIFY_IN_EI != "ON" && e.Row.Cells[iColIndex_ExportFlag].Text.ToString().Trim() == "Y"
-                    && e.Row.Cells[iColIndex_ImportFlag].Text.ToString().Trim() == "N")
+                if (IPOConfigManager.IPO_ALLOW_MODIFY_IN_EI != "ON" && e.Row.Cells[iColIndex_ExportFlag].Text.Trim() == "Y"
+                    && e.Row.Cells[iColIndex_ImportFlag].Text.Trim() == "N")
                 {
                     lnkModify.Enabled = false;
                 }
@@ -529,19 +529,19 @@ public partial class IPO_frmModificationReport : FT.BasePage
                         {
                             // These comparisons use the display labels set above, not the raw
                             // codes, so the status translation must stay ahead of this block.
-                            if (e.Row.Cells[iColIndex_BidStatus].Text.ToString().Trim() != "PI Modification Request"
-                                && e.Row.Cells[iColIndex_BidStatus].Text.ToString().Trim() != "Post Issues Rejection")
+                            if (e.Row.Cells[iColIndex_BidStatus].Text.Trim() != "PI Modification Request"
+                                && e.Row.Cells[iColIndex_BidStatus].Text.Trim() != "Post Issues Rejection")
                             {
                                 lnkModify.Enabled = false;
                             }
-                            else if ((e.Row.Cells[iColIndex_BidStatus].Text.ToString().Trim() == "PI Modification Request")
-                                || (e.Row.Cells[iColIndex_BidStatus].Text.ToString().Trim() == "Post Issues Rejection"))
+                            else if ((e.Row.Cells[iColIndex_BidStatus].Text.Trim() == "PI Modification Request")
+                                || (e.Row.Cells[iColIndex_BidStatus].Text.Trim() == "Post Issues Rejection"))
                             {
                                 // A post-issue modification request or rejection stays modifiable only
                                 // while it is not exported and is within the configured number of days
                                 // after the end date. For example, with 2 days and an end date of
                                 // the 10th, it can be modified until the 12th.
-                                if (e.Row.Cells[iColIndex_ExportFlag].Text.ToString().Trim() == "Y"
+                                if (e.Row.Cells[iColIndex_ExportFlag].Text.Trim() == "Y"
                                     || (dIPOEnddate.AddDays(Convert.ToInt32(IPOConfigManager.IPO_PIMODIFICATION_ALLOWED_DAYS)).Date < DateTime.Now.Date))
                                 {
                                     lnkModify.Enabled = false;
@@ -594,8 +594,8 @@ public partial class IPO_frmModificationReport : FT.BasePage
                 if (e.Row.Cells[iColIndex_OfferType].Text == "OFS")
                 {
                     //SME Open Offer Modification with no. of modifications
-                    if (e.Row.Cells[iColIndex_BidStatus].Text.ToString().Trim() == "Rejected" || e.Row.Cells[iColIndex_BidStatus].Text.ToString().Trim() == "Confirmed"
-                        || e.Row.Cells[iColIndex_BidStatus].Text.ToString().Trim() == "Modified")
+                    if (e.Row.Cells[iColIndex_BidStatus].Text.Trim() == "Rejected" || e.Row.Cells[iColIndex_BidStatus].Text.Trim() == "Confirmed"
+                        || e.Row.Cells[iColIndex_BidStatus].Text.Trim() == "Modified")
                     {
                         // An OFS bid whose modify flag is 1 has already used its modification, so
                         // it cannot be changed again.
@@ -605,7 +605,7 @@ public partial class IPO_frmModificationReport : FT.BasePage
                         }
                     }
                     //BuyBack Issue Application Modify
-                    if (e.Row.Cells[iColIndex_ExportFlag].Text.ToString().Trim() == "Y" && Convert.ToInt32(e.Row.Cells[iColIndex_RevisionNo].Text.ToString().Trim())
+                    if (e.Row.Cells[iColIndex_ExportFlag].Text.Trim() == "Y" && Convert.ToInt32(e.Row.Cells[iColIndex_RevisionNo].Text.Trim())
                     >= IPOConfigManager.IPO_NO_OF_REVISIONS_ALLOWED)
                     {
                         lnkModify.Enabled = false;
@@ -618,8 +618,8 @@ public partial class IPO_frmModificationReport : FT.BasePage
                     // check off.
                     if (sDisableOFSModifyCancelBeforeClosing.Length != 0 && dIPOEnddate.AddMinutes(-System.Convert.ToDouble(sDisableOFSModifyCancelBeforeClosing)) < System.DateTime.Now)
                     {
-                        if (e.Row.Cells[iColIndex_BidStatus].Text.ToString().Trim() == "Rejected" || e.Row.Cells[iColIndex_BidStatus].Text.ToString().Trim() == "Confirmed"
-                        || e.Row.Cells[iColIndex_BidStatus].Text.ToString().Trim() == "Modified")
+                        if (e.Row.Cells[iColIndex_BidStatus].Text.Trim() == "Rejected" || e.Row.Cells[iColIndex_BidStatus].Text.Trim() == "Confirmed"
+                        || e.Row.Cells[iColIndex_BidStatus].Text.Trim() == "Modified")
                         {
                             if (lnkModify.Enabled == true)
                             {
@@ -635,8 +635,7 @@ public partial class IPO_frmModificationReport : FT.BasePage
                 for (int cellcount = 0; cellcount < e.Row.Cells.Count; cellcount++)
                 {
                     // Header texts are replaced with their culture-specific names.
-                    string fText = ResourceManager.GetCultureSpecificNames(e.Row.Cells[cellcount].Text);
-                    e.Row.Cells[cellcount].Text = fText;
+                    e.Row.Cells[cellcount].Text = ResourceManager.GetCultureSpecificNames(e.Row.Cells[cellcount].Text);
                 }
             }
         }
@@ -795,7 +794,7 @@ public partial class IPO_frmModificationReport : FT.BasePage
             // throws otherwise and the whole bind is skipped.
             ipoResponse = report.GetModificationRejectionReport(sIPOCode, sExchange, sStatus, bisSpecified, bIsManual, client, group, sFromDate, sToDate,
                                                                 Convert.ToInt32(ddlSubBroker.SelectedValue), subBrokerName, GenericConfigManager.IsAdminUser, SessionManager.GetLoggedinUser.UserId,
-                                                                SessionManager.GetLoggedinUser.GroupId,subBrokerCode, Convert.ToInt32(ddlOfferType.SelectedValue.ToString()));
+                                                                SessionManager.GetLoggedinUser.GroupId,subBrokerCode, Convert.ToInt32(ddlOfferType.SelectedValue));
 
             if (ipoResponse.ResponseDataset != null && ipoResponse.ResponseStatus)
             {
